@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace CtxLog
+{
+    /// <summary>
+    /// Writes time-stamped lines to one log file per program in the temp folder. Lines above
+    /// <see cref="MaxLevel"/> are dropped by WriteLine; AlwaysWriteLine writes them anyway.
+    /// </summary>
+    public static class Log
+    {
+        /// <summary>
+        /// The spellings of one level share one value.
+        /// </summary>
+        public enum Level
+        {
+            V1_ERROR = 1, ERROR = 1, Error = 1,
+            V2_WARN = 2, Warning = 2,
+            V3_INFO = 3, Info = 3, Information = 3,
+            V4_DEBUG = 4, Debug = 4,
+            V5_VERBOSE = 5, Verbose = 5
+        }
+
+        private const Level MaxLevel = Level.Debug;
+        private static readonly object sync = new object();
+
+        public static string FileName { get; } = Path.Combine(Path.GetTempPath(), Process.GetCurrentProcess().ProcessName + ".log");
+
+        public static void WriteLine(Level level, string message)
+        {
+            if (level <= MaxLevel)
+            {
+                AlwaysWriteLine(level, message);
+            }
+        }
+
+        public static void AlwaysWriteLine(Level level, string message)
+        {
+            var line = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " [" + LevelText(level) + "] " + message + Environment.NewLine;
+            lock (sync)
+            {
+                try
+                {
+                    File.AppendAllText(FileName, line);
+                }
+                catch (IOException)
+                {
+                    // the log must never stop the program
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+            }
+        }
+
+        public static void LogException(Exception ex)
+        {
+            WriteLine(Level.Error, ex.GetType().FullName + ": " + ex.Message + Environment.NewLine + ex.StackTrace);
+        }
+
+        public static string FormatCallerInfo(string memberName, string sourceFilePath, int sourceLineNumber)
+        {
+            return memberName + " (" + Path.GetFileName(sourceFilePath) + ":" + sourceLineNumber + ")";
+        }
+
+        private static string LevelText(Level level)
+        {
+            switch (level)
+            {
+                case Level.Error: return "ERROR";
+                case Level.Warning: return "WARN";
+                case Level.Info: return "INFO";
+                case Level.Debug: return "DEBUG";
+                default: return "VERBOSE";
+            }
+        }
+    }
+}
