@@ -46,7 +46,7 @@ namespace SupportPackage
                 {
                     using (var form = new Form { TopMost = true })
                     {
-                        MessageBox.Show(form, "Exporting Service Package failed" + arguments.OutputFile.Replace(@"\\", @"\"), "Error", MessageBoxButtons.OK);
+                        MessageBox.Show(form, "Exporting Service Package failed.\n\n" + arguments.OutputFile.Replace(@"\\", @"\"), "Error", MessageBoxButtons.OK);
                     }
                 }
             }
@@ -149,7 +149,7 @@ namespace SupportPackage
         {
             // 7z.dll is expected next to the executable. If the process path is null, the bare
             // name "7z.dll" is used.
-            var path = Environment.ProcessPath;
+            var path = Application.ExecutablePath;
             string sevenZipPath = System.IO.Path.Combine(Directory.GetParent(path ?? "")?.FullName ?? "", "7z.dll");
             ConsoleOutput.Message("sevenZipPath: " + sevenZipPath, 0);
             // The native DLL's bitness must match the process, so it is logged here to help
