@@ -1,0 +1,7 @@
+namespace TELSALIA.Logic.TaskWrapper.Scanner
+{
+    public enum BridgeMoveType
+    {
+        ToPosition = 0
+    }
+}

@@ -1,0 +1,9 @@
+namespace TELSALIA.Logic.TaskWrapper.TaskEngine
+{
+    public enum TransferTargetType
+    {
+        File = 0,
+        Memory = 1,
+        Printer = 2
+    }
+}
