@@ -531,7 +531,7 @@ public class TransferHandler
 
         FillScannerOptions(ref options, settings);
         if (AllowAutoSize)
-            settings.FillAutoSizeDetectOptions(ref options.filterOptions.sizeDetectOptions);
+            settings.Scan.InputSize.FillAutoSizeDetectOptions(ref options.filterOptions.sizeDetectOptions);
 
         var outputTo16Bit = ShouldOutput16Bit(options.targetOptions.target, settings.OutputFile);
         settings.FillFilterOptions(state.Scanner.Family, options.targetOptions.target,

@@ -293,10 +293,10 @@ typedef struct {
     int32_t transferType;
     struct {
         int32_t source;
-        struct { int32_t width, length, xOffset, yOffset, xDpi, yDpi; wchar *pathEnableDebugInfo; } scannerOptions;
-        struct { int32_t lightCycle, exposuresPerLine, speedLimit; bool8 ale, scanAs16Bit; } superScannerOptions;
+        struct { int32_t width, length, xOffset, yOffset, xDpi, yDpi; wchar *pathEnableDebugInfo; int32_t tableMoveWhileScanning; } scannerOptions;
+        struct { int32_t lightCycle, exposuresPerLine, speedLimit; bool8 ale, scanAs16Bit, antiAliasing; } superScannerOptions;
         struct { struct { wchar *inputPath, *outputIccPath; } pathOptions; } fileOptions;
-        struct { float cropX, cropY, cropWidth, cropLength; } memoryOptions;
+        struct { float cropX, cropY, cropWidth, cropLength, alignmentAngle; } memoryOptions;
     } sourceOptions;
     struct {
         int32_t target;
@@ -310,9 +310,9 @@ typedef struct {
         struct { int32_t version; struct { FilterCropOptions cropOptions; struct { int32_t edgeFlags; } detectOptions; } sizeDetect5Options; } sizeDetectOptions;
         FilterCropOptions cropOptions;
         struct { int32_t degrees; bool8 mirror; float alignmentAngle; } rotateFlipOptions;
-        struct { bool8 enabled; int32_t width, length; } scaleOptions;
+        struct { bool8 enabled; float width, length; } scaleOptions;
         struct { int32_t blend, method; } combineLightCyclesOptions;
-        struct { float red, green, blue; int32_t brightness, contrast, blackPoint, whitePoint; float gamma; bool8 negative; } lutOptions;
+        struct { float red, green, blue; int32_t brightness, contrast, blackPoint, whitePoint; float gamma; bool8 negative, modifiedGamma; } lutOptions;
         struct { int32_t saturation; } cscOptions;
         struct { bool8 snapToGray; int32_t whiteAdd, blackAdd; } clcOptions;
         struct { wchar *sourcePath, *targetPath; int32_t intent; } iccOptions;

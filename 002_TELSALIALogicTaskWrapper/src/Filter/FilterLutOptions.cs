@@ -19,6 +19,11 @@ namespace TELSALIA.Logic.TaskWrapper.Filter
         public float gamma;
         [MarshalAs(UnmanagedType.I1)]
         public bool negative;
+        /// <summary>
+        /// The trial gamma curve instead of the plain one.
+        /// </summary>
+        [MarshalAs(UnmanagedType.I1)]
+        public bool modifiedGamma;
 
         public static FilterLutOptions Default => new FilterLutOptions
         {

@@ -3,14 +3,15 @@ using System.Runtime.InteropServices;
 namespace TELSALIA.Logic.TaskWrapper.Filter
 {
     /// <summary>
-    /// Resizes the image to width by length pixels; a side of 0 follows the other side's ratio.
+    /// Resizes the image by the factors across (width) and along (length) it, e.g. 0.5 halves a
+    /// side; a factor of 0 follows the other side's factor.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct FilterScaleOptions
     {
         [MarshalAs(UnmanagedType.I1)]
         public bool enabled;
-        public int width;
-        public int length;
+        public float width;
+        public float length;
     }
 }

@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 namespace TELSALIA.Logic.TaskWrapper.Memory
 {
     /// <summary>
-    /// The part of the memory image a transfer reads, as fractions of its width and length; an
-    /// empty crop reads the whole image.
+    /// The part of the memory image a transfer reads, in its pixels, straightened by turning it
+    /// by alignmentAngle degrees; an empty crop reads the whole image.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct MemorySourceOptions
@@ -13,5 +13,6 @@ namespace TELSALIA.Logic.TaskWrapper.Memory
         public float cropY;
         public float cropWidth;
         public float cropLength;
+        public float alignmentAngle;
     }
 }

@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 namespace TELSALIA.Logic.TaskWrapper.Scanner
 {
     /// <summary>
-    /// The scan area in pixels at the scan resolution, and the resolution itself. A length of 0
-    /// scans to the end of the original.
+    /// The scan area in 1/1200 inch, and the resolution. A length of 0 scans to the end of the
+    /// original.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct ScannerOptions
@@ -21,5 +21,10 @@ namespace TELSALIA.Logic.TaskWrapper.Scanner
         /// </summary>
         [MarshalAs(UnmanagedType.LPWStr)]
         public string pathEnableDebugInfo;
+
+        /// <summary>
+        /// Where a table scanner moves the table while it scans.
+        /// </summary>
+        public TableMoveType tableMoveWhileScanning;
     }
 }

@@ -15,5 +15,7 @@ namespace TELSALIA.Logic.TaskWrapper.Scanner
         public bool ale;
         [MarshalAs(UnmanagedType.I1)]
         public bool scanAs16Bit;
+        [MarshalAs(UnmanagedType.I1)]
+        public bool antiAliasing;
     }
 }

@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+
 namespace Scan.UserControls.MainWindowPanels;
 
 /// <summary>

@@ -1,3 +1,6 @@
+using System.Windows;
+using System.Windows.Controls;
+
 namespace Scan.UserControls.MainWindowPanels;
 
 /// <summary>
@@ -12,8 +15,8 @@ public partial class ViewerPanel : UserControl, IUpdatingPanel
         OnSettingsUpdated(this, EventArgs.Empty);
         // Image loading is skipped in the designer.
         if (this.InDesignMode()) return;
-        ProductImage.SetOemImage(oemImage: "Logo_NextimageTorriro.png", smartworksImage: "Logo_SmartWorksIvo.png");
-        CompanyImage.SetOemImage(oemImage: "Logo_Belmetor.png", smartworksImage: "Logo_Lorbevik.png");
+        ProductImage.SetOemImage(belmetorImage: "Logo_NextimageTorriro.png", lorbevikImage: "Logo_SmartWorksIvo.png");
+        CompanyImage.SetOemImage(belmetorImage: "Logo_Belmetor.png", lorbevikImage: "Logo_Lorbevik.png");
     }
 
     public SharedState? State { get; set; }

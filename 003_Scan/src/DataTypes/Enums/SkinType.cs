@@ -1,0 +1,10 @@
+namespace Scan.DataTypes.Enums;
+
+/// <summary>
+/// The brand look of the program.
+/// </summary>
+public enum SkinType
+{
+    Belmetor,
+    Lorbevik
+}

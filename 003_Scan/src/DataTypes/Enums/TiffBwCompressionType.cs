@@ -1,0 +1,10 @@
+namespace Scan.DataTypes.Enums;
+
+/// <summary>
+/// Compression of black-and-white TIFF files.
+/// </summary>
+public enum TiffBwCompressionType
+{
+    Uncompressed,
+    Group4
+}
