@@ -85,13 +85,10 @@ public partial class MainWindow : IDisposable
 		if (ShutdownHelper.IsClosingProgram) {
 			return;
 		}
-		// Blocks on the task because OnClosing must decide synchronously whether to cancel;
-		// returning false keeps the window open.
-		if (HandleUnsavedChanges(UnsavedChangesDialogType.CloseProgram).Result) {
-			base.OnClosing(e);
-		} else {
-			e.Cancel = true;
-		}
+		// OnClosing must decide synchronously, but saving first awaits this thread, so the close is
+		// cancelled here and goes the Exit entry's way: ask, maybe save, park the scanner, close.
+		e.Cancel = true;
+		state.Events.SendCloseProgramPressed(this);
 	}
 
 	protected override void OnClosed(EventArgs e)

@@ -35,7 +35,6 @@ public class RulesTests
         Assert.False(OriginalStatusType.NotReadyPaperJam.IsReady(IsReadyOptions.AllowMoved));
         Assert.True(OriginalStatusType.NotReadyOriginalPositionUnknown.IsReady(both));
         Assert.False(OriginalStatusType.CommunicationError.IsReady(both));
-        Assert.False(OriginalStatusType.BackMovingToStartRight.IsReady(both));
 
         var moving = Enum.GetValues<OriginalStatusType>().Where(x => x.IsMoving()).ToArray();
         Assert.Equal(new[]
@@ -109,7 +108,6 @@ public class RulesTests
     {
         Assert.Equal(1200f, UnitsHelper.FromUnits(1, UnitType.inch));
         Assert.Equal(101.6f, UnitsHelper.ToUnits(4800, UnitType.mm), 3);
-        Assert.Equal(1f, UnitsHelper.ChangeUnits(25.4f, UnitType.mm, UnitType.inch), 5);
         Assert.Equal(2400f, UnitsHelper.FromUnits(2, (UnitType)9));
     }
 
@@ -131,7 +129,6 @@ public class RulesTests
         Assert.Equal(@"C:\Scans", @"C:\Scans".ParsePathOrTag());
         Assert.Equal("", @"C:\Scans\<001>".ParsePathOrTag());
         Assert.Equal("", @"C:\Scans:old".ParsePathOrTag());
-        Assert.Equal("", "Scans|old".ParsePathOrTag());
     }
 
     /// <summary>

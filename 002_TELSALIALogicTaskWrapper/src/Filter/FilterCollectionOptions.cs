@@ -27,6 +27,7 @@ namespace TELSALIA.Logic.TaskWrapper.Filter
         public static FilterCollectionOptions Default => new FilterCollectionOptions
         {
             lutOptions = FilterLutOptions.Default,
+            iccOptions = new FilterIccOptions { intent = IccRenderingIntentType.Relative },
             colorDepthOptions = new FilterColorDepthOptions { colorDepth = ImageTransfer.ColorDepthType.Color },
         };
     }

@@ -8,5 +8,5 @@ public static class CtxRegistryInfoModule
     /// <summary>
     /// The installed scanner driver; read from the registry on each access.
     /// </summary>
-    public static RegistryInstallInfo WideSystem => new RegistryInstallInfo(@"SOFTWARE\WideSystem");
+    public static RegistryInstallInfo WideSystem => new RegistryInstallInfo(@"SOFTWARE\Belmetor\WideSystem");
 }

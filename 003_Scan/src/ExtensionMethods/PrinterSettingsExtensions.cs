@@ -14,6 +14,6 @@ public static class PrinterSettingsExtensions
     {
         options.cropOptions = crop;
         if (settings.IsClcEnabled(isFile))
-            options.iccOptions = new FilterIccOptions();
+            options.iccOptions = FilterCollectionOptions.Default.iccOptions;
     }
 }

@@ -25,12 +25,23 @@ public class PrinterInterface
     public Task SetCopies(int copies) => Write(PropertyNames.PrinterCopies, copies);
 
     /// <summary>
+    /// Chooses the printer with its paper and quality for the next print.
+    /// </summary>
+    public async Task Select(PrinterSettings settings)
+    {
+        await Write(PropertyNames.PrinterName, settings.Name).ConfigureAwait(true);
+        await Write(PropertyNames.PrinterMediaSelection, (int)settings.MediaSelection).ConfigureAwait(true);
+        await Write(PropertyNames.PrinterPaperSource, settings.PaperSource).ConfigureAwait(true);
+        await Write(PropertyNames.PrinterQuality, settings.Quality).ConfigureAwait(true);
+    }
+
+    /// <summary>
     /// Selects the printer and returns its unprintable margins as the pixels to cut from an image
     /// of the given resolution, e.g. a 250/1000 inch margin at 300 dpi cuts 75 pixels.
     /// </summary>
     public async Task<FilterCropOptions> SetupPrinterMargins(PrinterSettings settings, int resolution)
     {
-        await Write(PropertyNames.PrinterName, settings.Name).ConfigureAwait(true);
+        await Select(settings).ConfigureAwait(true);
         return new FilterCropOptions
         {
             left = await ReadMargin(PropertyNames.PrinterMarginLeft, resolution).ConfigureAwait(true),

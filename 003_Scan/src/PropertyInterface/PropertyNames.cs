@@ -46,6 +46,12 @@ public static class PropertyNames
     public const string PrinterJobName = "TE_PrinterJobName";
     /// <summary>int</summary>
     public const string PrinterCopies = "TE_PrinterCopies";
+    /// <summary>int, a MediaSelectionMethod</summary>
+    public const string PrinterMediaSelection = "TE_PrinterMediaSelection";
+    /// <summary>string, the paper source's name, used when the media selection is Source</summary>
+    public const string PrinterPaperSource = "TE_PrinterPaperSource";
+    /// <summary>string, a quality name or "600 x 600 dpi"; "" for the printer's own</summary>
+    public const string PrinterQuality = "TE_PrinterQuality";
     /// <summary>int, the unprintable margin in 1/1000 inch</summary>
     public const string PrinterMarginLeft = "TE_PrinterMarginLeft";
     /// <summary>int, the unprintable margin in 1/1000 inch</summary>

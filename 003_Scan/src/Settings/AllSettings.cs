@@ -23,8 +23,8 @@ public class AllSettings
     public SystemSettings System { get; set; } = new();
     public AlphaSettings Alpha { get; set; } = new();
     public RDSettings RD { get; set; } = new();
-    public PrinterSettings Printer { get; set; } = new();
-    public SmtpSettings SMTP { get; set; } = new();
+    public PrinterSettings Printer => System.Printer;
+    public SmtpSettings SMTP => System.SMTP;
 
     /// <summary>
     /// Records Current as exported, by a copy, so later changes show as unexported.

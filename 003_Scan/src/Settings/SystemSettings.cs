@@ -23,6 +23,12 @@ public class SystemSettings
     /// The usage statistics service; empty sends nothing.
     /// </summary>
     public string UsageStatisticsAddress { get; set; } = "";
+    /// <summary>
+    /// The printer and the mail server are chosen once for this installation, so their dialogs
+    /// write them here.
+    /// </summary>
+    public PrinterSettings Printer { get; set; } = new();
+    public SmtpSettings SMTP { get; set; } = new();
 
     private static string FilePath() => Path.Combine(PathHelper.SettingsPath(), "SystemSettings.xml");
 

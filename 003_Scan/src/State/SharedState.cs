@@ -62,8 +62,8 @@ public class SharedState : IDisposable
 
     /// <summary>
     /// Opens the engine, which writes its logs to the service folder, with the scanner driver or,
-    /// in demo mode, with the demo driver serving the demo image, and reads the scanner it found.
-    /// A failure is shown to the user.
+    /// in demo mode, with the demo driver serving the demo image; the scanner search that follows
+    /// reads the scanner. A failure is shown to the user.
     /// </summary>
     public async Task Initialize(bool demoMode)
     {
@@ -76,7 +76,6 @@ public class SharedState : IDisposable
             return;
         }
 
-        await Scanner.Update().ConfigureAwait(true);
         lampLeverTimer.Start();
     }
 

@@ -6,7 +6,7 @@ namespace Scan.Windows;
 /// <summary>
 /// The mail server and the message for sending the current file by e-mail. The recipient is typed
 /// or chosen from the stored addresses, which the address book manages. The choices are kept in
-/// the SMTP settings when the user sends.
+/// the SMTP settings, saved with the system settings, when the user sends.
 /// </summary>
 public partial class EmailSettingsDialog : Window
 {
@@ -68,6 +68,7 @@ public partial class EmailSettingsDialog : Window
     settings.To = ToComboBox.Text.Trim();
     settings.Subject = SubjectTextBox.Text;
     settings.Body = BodyTextBox.Text;
+    state.Settings.System.Serialize();
   }
 
   /// <summary>

@@ -15,7 +15,7 @@ namespace Scan.Windows;
 /// <summary>
 /// Chooses the printer and how it prints: paper selection, paper source, copies, quality and the
 /// colour calibration (CLC), which is also made here by printing and scanning the charts. The
-/// choices are kept in the printer settings when the user prints.
+/// choices are kept in the printer settings, saved with the system settings, when the user prints.
 /// </summary>
 public partial class PrinterSettingsDialog : Window
 {
@@ -79,6 +79,7 @@ public partial class PrinterSettingsDialog : Window
     settings.Copies = SettingsHelper.ClampCopies(SettingsHelper.ParseCopies(CopiesTextBox.Text));
     settings.Quality = QualityComboBox.SelectedItem as string ?? "";
     settings.CLC = ClcCheckBox.IsChecked.GetValueOrDefault(false);
+    state.Settings.System.Serialize();
   }
 
   /// <summary>
@@ -148,8 +149,8 @@ public partial class PrinterSettingsDialog : Window
   }
 
   /// <summary>
-  /// The calibration steps work with the printer chosen here, so the choices are stored first. The
-  /// dialog is locked while a step runs; a failure is shown to the user.
+  /// The calibration steps work with the printer chosen here, so the choices are stored and given
+  /// to the engine first. The dialog is locked while a step runs; a failure is shown to the user.
   /// </summary>
   private async Task RunClcStep(Func<Task<CtxResult>> step)
   {
@@ -157,6 +158,7 @@ public partial class PrinterSettingsDialog : Window
     IsEnabled = false;
     try
     {
+      await state.Printer.Select(state.Settings.Printer).ConfigureAwait(true);
       CtxResult result = await step().ConfigureAwait(true);
       if(!result.IsOK())
       {

@@ -53,7 +53,7 @@ public class ViewerWrapper
     }
 
     /// <summary>
-    /// The engine is open: the viewer chain is made and the viewer shows no image yet.
+    /// The engine is open: the viewer chain is made once the viewer has a size, and it shows no image yet.
     /// </summary>
     public async Task OnTaskInitialized()
     {
@@ -193,6 +193,10 @@ public class ViewerWrapper
 
     private async Task CreateChain()
     {
+        // The viewer is hidden behind the logo until there is data; it gets its chain with its size.
+        if (viewer.ActualWidth <= 0 || viewer.ActualHeight <= 0)
+            return;
+
         var dpi = VisualTreeHelper.GetDpi(viewer);
         var created = await state.Task.CreateViewerChain(new ViewerChainOptions
         {
