@@ -318,7 +318,7 @@ typedef struct {
         struct { wchar *sourcePath, *targetPath; int32_t intent; } iccOptions;
         struct { float radius; int32_t amount, threshold; } sharpenOptions;
         struct { int32_t radius, amount; } smoothenOptions;
-        struct { int32_t colorDepth, bwMethod, paletteSize; struct { int32_t level2006, level2012; } bwAdaptiveOptions; uint8_t threshold; } colorDepthOptions;
+        struct { int32_t colorDepth, bwMethod, paletteSize; struct { int32_t level2006, level2012; } bwAdaptiveOptions; uint8_t threshold; RGBQUAD palette[256]; } colorDepthOptions;
         struct { int32_t size; } despeckleOptions;
         struct { int32_t size; } holefillOptions;
     } filterOptions;

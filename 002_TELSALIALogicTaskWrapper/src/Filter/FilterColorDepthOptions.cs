@@ -1,4 +1,6 @@
+using System.Runtime.InteropServices;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;
+using TELSALIA.Logic.TaskWrapper.PInvoke.Types;
 
 namespace TELSALIA.Logic.TaskWrapper.Filter
 {
@@ -27,7 +29,7 @@ namespace TELSALIA.Logic.TaskWrapper.Filter
     }
 
     /// <summary>
-    /// The output colour depth; bwMethod and its options apply to BW, paletteSize to Indexed.
+    /// The output colour depth; bwMethod and its options apply to BW, paletteSize and palette to Indexed.
     /// </summary>
     public struct FilterColorDepthOptions
     {
@@ -36,5 +38,7 @@ namespace TELSALIA.Logic.TaskWrapper.Filter
         public int paletteSize;
         public FilterBwAdaptiveOptions bwAdaptiveOptions;
         public FilterBwThresholdOptions bwThresholdOptions;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+        public RGBQUAD[] palette;
     }
 }

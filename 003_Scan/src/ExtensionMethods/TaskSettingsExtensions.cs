@@ -11,6 +11,7 @@ using Scan.Settings;
 using TELSALIA.Logic.TaskWrapper.File;
 using TELSALIA.Logic.TaskWrapper.Filter;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;
+using TELSALIA.Logic.TaskWrapper.PInvoke.Types;
 using TELSALIA.Logic.TaskWrapper.Scanner;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 
@@ -100,7 +101,7 @@ public static class TaskSettingsExtensions
         settings.Color.FillIccOptions(scannerFamily, imageType, temporary.CurrentFile.IsFile, target, ref options.iccOptions);
         settings.Levels.FillDespeckleAndHolefillOptions(imageType, ref options.despeckleOptions, ref options.holefillOptions);
         settings.Levels.FillBwLevelThreshold(imageType, ref options.colorDepthOptions);
-        FillColorDepth(imageType, settings.Levels.PaletteSize, outputTo16Bit, ref options.colorDepthOptions);
+        FillColorDepth(imageType, settings.Levels.PaletteSize, temporary.Palette, outputTo16Bit, ref options.colorDepthOptions);
 
         options.sharpenOptions.radius = (float)settings.SharpenSmoothen.SharpenRadius;
         options.sharpenOptions.amount = settings.SharpenSmoothen.SharpenAmount;
@@ -116,10 +117,10 @@ public static class TaskSettingsExtensions
     }
 
     /// <summary>
-    /// 16 bits per channel are kept only for colour and grayscale; the palette size counts only for
-    /// indexed colour, the method only for black and white.
+    /// 16 bits per channel are kept only for colour and grayscale; the palette size and the detected
+    /// palette count only for indexed colour, the method only for black and white.
     /// </summary>
-    private static void FillColorDepth(ImageType imageType, int paletteSize, bool outputTo16Bit, ref FilterColorDepthOptions options)
+    private static void FillColorDepth(ImageType imageType, int paletteSize, List<System.Windows.Media.Color> palette, bool outputTo16Bit, ref FilterColorDepthOptions options)
     {
         options.paletteSize = paletteSize;
         switch (imageType)
@@ -129,6 +130,8 @@ public static class TaskSettingsExtensions
                 break;
             case ImageType.ColorIndexed:
                 options.colorDepth = ColorDepthType.Indexed;
+                options.palette = palette.Select(c => new RGBQUAD { rgbRed = c.R, rgbGreen = c.G, rgbBlue = c.B })
+                    .Concat(new RGBQUAD[256]).Take(256).ToArray();
                 break;
             case ImageType.Grayscale:
                 options.colorDepth = outputTo16Bit ? ColorDepthType.Grayscale16bit : ColorDepthType.Grayscale;

@@ -9,7 +9,7 @@ using Scan.State;
 namespace Scan.UserControls.MainWindowPanels;
 
 /// <summary>
-/// The right column: scan (F2), open a file, the position view with the laser heights, and the
+/// The right column: scan (F2), batch scanning in RD mode, open a file, the position view with the laser heights, and the
 /// viewer actions at the bottom.
 /// </summary>
 public partial class RightPanel : UserControl, IUpdatingPanel
@@ -43,6 +43,10 @@ public partial class RightPanel : UserControl, IUpdatingPanel
         ScanButton.IsEnabled = idle;
         OpenFileButton.IsEnabled = idle;
         PositionButton.IsEnabled = idle;
+        // Batch scanning is a research and development function.
+        BatchCheckBox.Visibility = State.Settings.RD.Enabled ? Visibility.Visible : Visibility.Collapsed;
+        BatchCheckBox.IsEnabled = idle;
+        BatchCheckBox.IsChecked = State.Settings.RD.Batch;
         // The position button shows whether its panel is open; clicking it again closes it.
         PositionButton.IsChecked = State.SettingsPanelState == SettingsPanelState.Position;
     }
@@ -58,6 +62,12 @@ public partial class RightPanel : UserControl, IUpdatingPanel
     private void OpenFileButton_Click(object sender, RoutedEventArgs e)
     {
         State?.Events.SendOpenFilePressed(this);
+    }
+
+    private void BatchCheckBox_Click(object sender, RoutedEventArgs e)
+    {
+        if (State is not null)
+            State.Settings.RD.Batch = BatchCheckBox.IsChecked == true;
     }
 
     private void PositionButton_Click(object sender, RoutedEventArgs e)
