@@ -17,9 +17,9 @@ namespace CtxLog
         {
             V1_ERROR = 1, ERROR = 1, Error = 1,
             V2_WARN = 2, Warning = 2,
-            V3_INFO = 3, Info = 3, Information = 3,
-            V4_DEBUG = 4, Debug = 4,
-            V5_VERBOSE = 5, Verbose = 5
+            Info = 3, Information = 3,
+            Debug = 4,
+            Verbose = 5
         }
 
         private const Level MaxLevel = Level.Debug;
