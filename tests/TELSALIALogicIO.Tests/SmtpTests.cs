@@ -19,6 +19,7 @@ namespace TELSALIALogicIO.Tests
     /// <summary>
     /// Sends to Debian's aiosmtpd, started by smtp_server.py on 127.0.0.1 for each test.
     /// </summary>
+    [Collection("DPAPI")]
     public class SmtpTests : IDisposable
     {
         private readonly string mails = Path.Combine(Path.GetTempPath(), "smtp-" + Guid.NewGuid().ToString("N"));

@@ -8,6 +8,8 @@ using Xunit;
 
 namespace TELSALIALogicIO.Tests
 {
+    // Mono makes its machine DPAPI key on the first use; two classes protecting at once may keep different keys.
+    [Collection("DPAPI")]
     public class StoredConnectionInfoTests : IDisposable
     {
         private readonly string file = Path.Combine(Path.GetTempPath(), "sci-" + Guid.NewGuid().ToString("N") + ".xml");
