@@ -375,7 +375,7 @@ public class TransferHandler
 
         var imageSize = state.Data.GetDataSize();
         var rect = data.GetDetectedRectangle(imageSize, state.Settings.Current.Task.Scan);
-        state.Data.SetCrop(rect);
+        state.Settings.Current.Viewer.Crop = rect;
         return CtxResult.OK;
     }
 

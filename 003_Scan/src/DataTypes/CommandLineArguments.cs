@@ -6,7 +6,8 @@ namespace Scan.DataTypes;
 public class CommandLineArguments
 {
     /// <summary>
-    /// Opens the research and development functions (batch scanning, diagnostics package).
+    /// Opens the research and development functions: batch scanning, and the support and
+    /// diagnostics package exports show their windows.
     /// </summary>
     public bool RD { get; set; }
     /// <summary>

@@ -7,9 +7,8 @@ using Scan.PropertyInterface;
 namespace Scan.ExtensionMethods;
 
 /// <summary>
-/// What the main window shows for each action state. A scan shows its incoming image, so it is
-/// covered only once stop was pressed or while the original moves back; the other transfers show
-/// nothing to watch and are covered throughout.
+/// What the main window shows for each action state. The overlay holds the stop button and has no
+/// background, so a scan's incoming image stays visible while it is shown.
 /// </summary>
 public static class ActionStateExtensions
 {
@@ -28,13 +27,11 @@ public static class ActionStateExtensions
     }
 
     /// <summary>
-    /// The settings stay open while idle, and during the oscilloscope while nothing covers them.
+    /// The settings stay open while idle, and during the oscilloscope until stop was pressed.
     /// </summary>
-    public static async Task<bool> ShouldEnableMainWindow(this ActionState actionState, ScannerInterface scanner, bool stopPressed)
+    public static Task<bool> ShouldEnableMainWindow(this ActionState actionState, ScannerInterface scanner, bool stopPressed)
     {
-        return actionState == ActionState.Idle
-               || (actionState == ActionState.Oscilloscope
-                   && await actionState.ScanningOverlayVisibility(scanner, stopPressed).ConfigureAwait(true) == Visibility.Collapsed);
+        return Task.FromResult(actionState == ActionState.Idle || (actionState == ActionState.Oscilloscope && !stopPressed));
     }
 
     /// <summary>
@@ -51,17 +48,14 @@ public static class ActionStateExtensions
         };
     }
 
-    public static async Task<Visibility> ScanningOverlayVisibility(this ActionState actionState, ScannerInterface scanner, bool stopPressed)
+    /// <summary>
+    /// The overlay, and with it the stop button, is shown in every state but idle and initializing;
+    /// StopButtonIsEnabled decides whether stop can still be clicked.
+    /// </summary>
+    public static Task<Visibility> ScanningOverlayVisibility(this ActionState actionState, ScannerInterface scanner, bool stopPressed)
     {
-        var covered = actionState switch
-        {
-            ActionState.Scanning => stopPressed || await IsOriginalMoving(scanner).ConfigureAwait(true),
-            ActionState.Oscilloscope => stopPressed,
-            ActionState.MovingTable or ActionState.Opening or ActionState.Saving or ActionState.Printing
-                or ActionState.Emailing => true,
-            _ => false
-        };
-        return covered ? Visibility.Visible : Visibility.Collapsed;
+        var shown = actionState is not (ActionState.Idle or ActionState.Initializing);
+        return Task.FromResult(shown ? Visibility.Visible : Visibility.Collapsed);
     }
 
     /// <summary>

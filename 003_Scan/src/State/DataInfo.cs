@@ -33,7 +33,7 @@ public class DataInfo
             Width = size.Width,
             Height = size.Height
         };
-        SetCrop(rect);
+        settings.Current.Viewer.Crop = rect;
     }
 
     /// <summary>

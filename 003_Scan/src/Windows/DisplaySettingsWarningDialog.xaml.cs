@@ -78,6 +78,11 @@ public partial class DisplaySettingsWarningDialog : Window
     HandleClose(true);
   }
 
+  private void HeaderPanel_CloseClick(object sender, RoutedEventArgs e)
+  {
+    HandleClose(false);
+  }
+
   private void HandleClose(bool success)
   {
     DialogResult = success;

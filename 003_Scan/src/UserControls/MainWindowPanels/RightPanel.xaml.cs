@@ -40,7 +40,8 @@ public partial class RightPanel : UserControl, IUpdatingPanel
         // The window stays usable while the oscilloscope runs; no other transfer may start then, and
         // the position panel with its stop button stays open.
         var idle = State.ActionState == ActionState.Idle;
-        ScanButton.IsEnabled = idle;
+        // A scan needs a chosen preset, so it never goes out with an opened file's output settings.
+        ScanButton.IsEnabled = idle && !string.IsNullOrEmpty(State.Settings.Current.Task.Preset);
         OpenFileButton.IsEnabled = idle;
         PositionButton.IsEnabled = idle;
         // Batch scanning is a research and development function.

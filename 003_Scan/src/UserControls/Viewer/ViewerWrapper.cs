@@ -161,10 +161,11 @@ public class ViewerWrapper
 
     /// <summary>
     /// The line follows an edge that should be straight, so the image is turned back by its angle.
+    /// The angle is drawn on the displayed image; a mirror flips its sign in the data, a turn keeps it.
     /// </summary>
     private void Viewer_LineDrawn(object? sender, float angle)
     {
-        state.Settings.Current.Viewer.Alignment = -angle;
+        state.Settings.Current.Viewer.Alignment = state.Settings.Current.Task.RotateFlip.GetRotationInfo().Mirror ? angle : -angle;
         state.Update.SendSettingsUpdated(UpdateType.Setting, "Alignment");
     }
 
