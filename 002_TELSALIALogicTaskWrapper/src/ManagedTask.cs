@@ -828,7 +828,7 @@ namespace TELSALIA.Logic.TaskWrapper
                 {
                     CtxLog.Log.LogException(ex);
 
-                    return Tuple.Create(PInvokeException, true);
+                    return Tuple.Create(PInvokeException, false);
                 }
             });
         }

@@ -29,7 +29,7 @@ public partial class MainWindow : IDisposable
 	private readonly SharedState state;
 	private readonly ViewerWrapper viewer;
 	private readonly TransferHandler transfer;
-	private readonly CancellationTokenSource emailCancelTokenSource = new CancellationTokenSource();
+	private CancellationTokenSource emailCancelTokenSource = new CancellationTokenSource();
 	private readonly DispatcherTimer updateStopButtonTimer = new DispatcherTimer();
 
 	/// <summary>
@@ -453,9 +453,12 @@ public partial class MainWindow : IDisposable
 			return;
 		}
 		state.SetSettingsPanelState(SettingsPanelState.Off);
-		// The token source is reused for every e-mail; TryReset returns false and leaves it
-		// cancelled if a previous send was cancelled.
-		emailCancelTokenSource.TryReset();
+		// The token source is reused for every e-mail; after a cancelled send TryReset returns
+		// false, so a new one takes its place.
+		if (!emailCancelTokenSource.TryReset()) {
+			emailCancelTokenSource.Dispose();
+			emailCancelTokenSource = new CancellationTokenSource();
+		}
 		await DoTransfer(ActionState.Emailing, ViewerStateType.Exporting, async () => {
 			PipHelper.SendScanData(state.Settings, TransferSourceType.File, "Email");
 			return await EmailHelper.Send(state.Settings.SMTP, state.Settings.Temporary, emailCancelTokenSource.Token).ConfigureAwait(true);

@@ -182,6 +182,7 @@ public class TransferHandler
         // found afterwards by DetectPalette. The clone keeps the user's setting unchanged.
         if (scanTask.ImageType == ImageType.ColorIndexed)
             scanTask.ImageType = ImageType.Color;
+        scanInfo.MaxWidth = state.Scanner.MaxWidth;
         FillScannerOptions(ref options, scanTask);
         
         var result = CtxResult.OK;

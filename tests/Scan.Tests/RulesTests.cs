@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -8,8 +9,10 @@ using Scan.DataTypes.Enums;
 using Scan.ExtensionMethods;
 using Scan.Helpers;
 using Scan.Settings;
+using TELSALIA.Logic.TaskWrapper.Filter;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;
 using TELSALIA.Logic.TaskWrapper.Scanner;
+using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using Xunit;
 
 namespace Scan.Tests;
@@ -109,6 +112,28 @@ public class RulesTests
         Assert.Equal(1200f, UnitsHelper.FromUnits(1, UnitType.inch));
         Assert.Equal(101.6f, UnitsHelper.ToUnits(4800, UnitType.mm), 3);
         Assert.Equal(2400f, UnitsHelper.FromUnits(2, (UnitType)9));
+    }
+
+    /// <summary>
+    /// With colour management on, a file in the Device colour space is converted from the scanner's
+    /// profile to that same profile, while any other target gets sRGB. The settings are made without
+    /// their defaults, which come from SettingsHelper (WPF).
+    /// </summary>
+    [Fact]
+    public void IccOptions_DeviceSpaceKeepsTheSourceProfileForFiles_AndOtherTargetsGetSRGB()
+    {
+        var settings = (ColorSettings)RuntimeHelpers.GetUninitializedObject(typeof(ColorSettings));
+        settings.EnableColorManagement = true;
+        settings.ColorSpace = ColorSpace.Device;
+        settings.ScannerProfile = "Scanner.icc";
+
+        var toFile = new FilterIccOptions();
+        settings.FillIccOptions(null!, ImageType.Color, false, TransferTargetType.File, ref toFile);
+        Assert.Equal(("Scanner.icc", "Scanner.icc"), (toFile.sourcePath, toFile.targetPath));
+
+        var toPrinter = new FilterIccOptions();
+        settings.FillIccOptions(null!, ImageType.Color, false, TransferTargetType.Printer, ref toPrinter);
+        Assert.Equal(IcmHelper.sRGB, toPrinter.targetPath);
     }
 
     /// <summary>

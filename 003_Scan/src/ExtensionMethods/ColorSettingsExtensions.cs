@@ -136,7 +136,7 @@ public static class ColorSettingsExtensions
             ColorSpace.sRGB => IcmHelper.sRGB,
             ColorSpace.Adobe => IcmHelper.Adobe,
             ColorSpace.ProPhoto => IcmHelper.ProPhoto,
-            ColorSpace.Device => options.targetPath,
+            ColorSpace.Device => options.sourcePath,
             _ => LogAndReturnDefaultProfile(settings.ColorSpace),
         };
     }

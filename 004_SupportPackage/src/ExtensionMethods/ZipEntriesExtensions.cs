@@ -21,13 +21,16 @@ namespace SupportPackage.ExtensionMethods
         }
 
         /// <summary>
-        /// The stream stays open until CreatePackage disposes it. FileShare.ReadWrite lets files
-        /// that other processes hold open, such as logs, be read.
+        /// The stream stays open until CreatePackage disposes it; a file that replaces another at the
+        /// same archive path closes the earlier one. FileShare.ReadWrite lets files that other
+        /// processes hold open, such as logs, be read.
         /// </summary>
         public static void AddFile(this ZipEntries zip, string sourcePath, string zipPath)
         {
             var stream = new FileStream(sourcePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
             var info = new FileInfo(sourcePath);
+            if (zip.Dictionary.TryGetValue(zipPath, out var replaced))
+                replaced.Stream.Dispose();
             zip.Dictionary[zipPath] = new SharpSevenZip.StreamWithAttributes(stream, 
                 System.IO.File.GetCreationTimeUtc(sourcePath), 
                 System.IO.File.GetLastWriteTimeUtc (sourcePath),

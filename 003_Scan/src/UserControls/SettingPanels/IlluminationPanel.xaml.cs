@@ -14,6 +14,7 @@ namespace Scan.UserControls.SettingPanels
         #region Fields, Properties, Constructors
         private SharedState state;
         private LampLeverPosition physicalLampLeverPosition;
+        private bool isUpdatingMode;
         public SharedState State
         {
             get => state;
@@ -46,7 +47,9 @@ namespace Scan.UserControls.SettingPanels
             if (State == null)
                 return;
 
+            isUpdatingMode = true;
             UpdateMode(State.Settings.Current.Task.Scan.Illumination.Mode);
+            isUpdatingMode = false;
 
             UpdateLampLeverPosition();
         }
@@ -132,13 +135,12 @@ namespace Scan.UserControls.SettingPanels
         /// </summary>
         private void OnModeSettingChanged()
         {
-            if (State == null)
+            // UpdateMode sets the two checkboxes one after the other, so the first change would
+            // fire this with a mixed pair; a refresh writes no mode back.
+            if (State == null || isUpdatingMode)
                 return;
 
             var newIlluminationMode = DetermineIlluminationMode();
-            // UpdateMode sets the two checkboxes one after the other, so the first change fires
-            // this with a mixed state; this check keeps the refresh from echoing a mode change
-            // when the pair already matches the store.
             if (State.Settings.Current.Task.Scan.Illumination.Mode != newIlluminationMode)
             {
                 State.Settings.Current.Task.Scan.Illumination.Mode = newIlluminationMode;
