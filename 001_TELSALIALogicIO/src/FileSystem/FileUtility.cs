@@ -490,10 +490,10 @@ namespace TELSALIA.Logic.IO.FileSystem
             return success && task.Result;
         }
 
-        public static bool FileExists(String presetFilename)
+        public static bool FileExists(String fullFileName)
         {
-            if (string.IsNullOrWhiteSpace(presetFilename)) return false;
-            return File.Exists(presetFilename);
+            if (string.IsNullOrWhiteSpace(fullFileName)) return false;
+            return File.Exists(fullFileName);
         }
 
         /// <summary>

@@ -4,13 +4,13 @@ namespace TELSALIA.Logic.IO.PInvoke.Win32Errors
     // https://msdn.microsoft.com/en-us/library/windows/desktop/ms681382(v=vs.85).aspx
     // https://blogs.msdn.microsoft.com/oldnewthing/20110630-00/?p=10263/
 
+    /// <summary>
+    /// Win32 system error codes, as returned by GetLastError or a native call's result.
+    /// </summary>
     static class NativeMethods
     {
         // http://msdn.microsoft.com/en-us/library/ms681382.aspx 
         internal const int ERROR_ACCESS_DENIED = 5;
-        /// <summary>
-        /// Win32 system error codes, as returned by GetLastError or a native call's result.
-        /// </summary>
         internal const int ERROR_INVALID_HANDLE = 6;
         internal const int ERROR_NOT_SUPPORTED = 50;
         internal const int ERROR_BAD_NET_NAME = 67;
