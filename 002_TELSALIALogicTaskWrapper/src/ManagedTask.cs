@@ -87,7 +87,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     // logged by the catch below.
                     if (Task.Run(() => NativeMethods.CloseLibrary()).Wait(TimeSpan.FromSeconds(10)) == false)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V1_ERROR, "CloseLibrary (Task.dll) timed out.");
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Error, "CloseLibrary (Task.dll) timed out.");
                     }
                 }
                 catch (Exception ex)
@@ -906,7 +906,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     if (result.result != 0 &&
                         string.IsNullOrEmpty(result.errorText) == false)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V1_ERROR,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Error,
                             "ImageTransferResult.errorText: " + result.errorText);
                     }
 
@@ -970,7 +970,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     if (result.result != 0 &&
                         string.IsNullOrEmpty(result.errorText) == false)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V1_ERROR,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Error,
                             "ImageTransferResult.errorText: " + result.errorText);
                     }
 
@@ -1019,7 +1019,7 @@ namespace TELSALIA.Logic.TaskWrapper
                 {
                     // Property calls log at warning level with the name, the value and only the
                     // exception message, instead of the full LogException used elsewhere.
-                    CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                    CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                         string.Format(
                             "Exception caught." + Environment.NewLine +
                             "name: {0}" + Environment.NewLine +
@@ -1096,7 +1096,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "module: {0}" + Environment.NewLine +
@@ -1119,7 +1119,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1150,7 +1150,7 @@ namespace TELSALIA.Logic.TaskWrapper
                         }
                         catch (Exception ex)
                         {
-                            CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                            CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                                 string.Format(
                                     "Exception caught." + Environment.NewLine +
                                     "name: {0}" + Environment.NewLine +
@@ -1183,7 +1183,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1214,7 +1214,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1268,7 +1268,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1301,7 +1301,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1339,7 +1339,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +
@@ -1372,7 +1372,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     }
                     catch (Exception ex)
                     {
-                        CtxLog.Log.WriteLine(CtxLog.Log.Level.V2_WARN,
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning,
                             string.Format(
                                 "Exception caught." + Environment.NewLine +
                                 "name: {0}" + Environment.NewLine +

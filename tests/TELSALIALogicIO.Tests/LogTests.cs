@@ -13,7 +13,7 @@ namespace TELSALIALogicIO.Tests
             var marker = Guid.NewGuid().ToString("N");
             Log.WriteLine(Log.Level.Verbose, "dropped " + marker);
             Log.AlwaysWriteLine(Log.Level.Verbose, "kept " + marker);
-            Log.WriteLine(Log.Level.ERROR, "error " + marker);
+            Log.WriteLine(Log.Level.Error, "error " + marker);
 
             var text = File.ReadAllText(Log.FileName);
             Assert.DoesNotContain("dropped " + marker, text);

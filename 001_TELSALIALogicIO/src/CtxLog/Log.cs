@@ -10,14 +10,11 @@ namespace CtxLog
     /// </summary>
     public static class Log
     {
-        /// <summary>
-        /// The spellings of one level share one value.
-        /// </summary>
         public enum Level
         {
-            V1_ERROR = 1, ERROR = 1, Error = 1,
-            V2_WARN = 2, Warning = 2,
-            Info = 3, Information = 3,
+            Error = 1,
+            Warning = 2,
+            Information = 3,
             Debug = 4,
             Verbose = 5
         }
@@ -70,7 +67,7 @@ namespace CtxLog
             {
                 case Level.Error: return "ERROR";
                 case Level.Warning: return "WARN";
-                case Level.Info: return "INFO";
+                case Level.Information: return "INFO";
                 case Level.Debug: return "DEBUG";
                 default: return "VERBOSE";
             }

@@ -80,7 +80,7 @@ namespace TELSALIA.Logic.IO.Email
                 // preferred for the logged message.
                 string msg = (ex.InnerException != null) ? ex.InnerException.Message : ex.Message;
 
-                CtxLog.Log.WriteLine(CtxLog.Log.Level.ERROR, msg);
+                CtxLog.Log.WriteLine(CtxLog.Log.Level.Error, msg);
 
                 return false;
             }
@@ -120,7 +120,7 @@ namespace TELSALIA.Logic.IO.Email
 
                 string msg = (ex.InnerException != null) ? ex.InnerException.Message : ex.Message;
 
-                CtxLog.Log.WriteLine(CtxLog.Log.Level.ERROR, msg);
+                CtxLog.Log.WriteLine(CtxLog.Log.Level.Error, msg);
 
                 return new Result() { Success = false, Message = msg };
             } 

@@ -48,7 +48,7 @@ public static class CtxResultExtensions
         var text = ctxResult.ChangeLocalizedText(localizedText);
         if (!localizedText.Equals(text, StringComparison.Ordinal))
         {
-            Log.WriteLine(Log.Level.Info, "Changing from: " + localizedText + ", to: " + text);
+            Log.WriteLine(Log.Level.Information, "Changing from: " + localizedText + ", to: " + text);
         }
 
         ctxResult.ShowMessageBox(text);

@@ -25,7 +25,7 @@ namespace Scan.Helpers
         /// </summary>
         public static void CloseProgramNoScanner()
         {
-            Log.AlwaysWriteLine(Log.Level.Info, "No scanner, closing");
+            Log.AlwaysWriteLine(Log.Level.Information, "No scanner, closing");
             Close();
         }
 

@@ -58,7 +58,7 @@ public class ScannerInterface
         MaxLength = await Read(PropertyNames.MaxLength, 0).ConfigureAwait(true);
         IsManualLoadSupported = await Read(PropertyNames.ManualLoadSupported, (byte)0).ConfigureAwait(true) == 1;
         IsDemoScanner = await Read(PropertyNames.DemoScanner, (byte)0).ConfigureAwait(true) == 1;
-        Log.WriteLine(Log.Level.Info, $"Scanner: {CurrentScannerName} ({Family.ScannerType}), firmware {FirmwareRelease} {FirmwareVersion}, " +
+        Log.WriteLine(Log.Level.Information, $"Scanner: {CurrentScannerName} ({Family.ScannerType}), firmware {FirmwareRelease} {FirmwareVersion}, " +
                                       $"max {MaxWidth}x{MaxLength}, manual load: {IsManualLoadSupported}, demo: {IsDemoScanner}");
         return true;
     }

@@ -79,7 +79,7 @@ public partial class CalibrateDialog : Window, IDisposable
       return false;
     }
 
-    Log.WriteLine(Log.Level.Info, $"cycleMode: {cycleMode}, calibrated: {calibrated}");
+    Log.WriteLine(Log.Level.Information, $"cycleMode: {cycleMode}, calibrated: {calibrated}");
     if(calibrated)
     {
       return true;
@@ -180,7 +180,7 @@ public partial class CalibrateDialog : Window, IDisposable
 
     // The native call blocks, so it runs on the thread pool.
     int result = await Task.Run(() => NativeMethods.Calibrate(ref setup)).ConfigureAwait(true);
-    Log.WriteLine(Log.Level.Info, $"Calibrate {cycleMode}: {result}, cancel: {cancel}");
+    Log.WriteLine(Log.Level.Information, $"Calibrate {cycleMode}: {result}, cancel: {cancel}");
 
     // The calibration may have used the scanner handle, so the scanner is reopened first.
     await state.Scanner.ReopenScanner(this, state).ConfigureAwait(true);

@@ -127,7 +127,7 @@ public partial class DiagnosticsPackageDialog : Window, IDisposable
   {
     if(logState)
     {
-      Log.WriteLine(Log.Level.Info, $"dialogState: {dialogState}");
+      Log.WriteLine(Log.Level.Information, $"dialogState: {dialogState}");
     }
 
     // Every button is collapsed first, so each state only has to name the buttons it shows.
@@ -235,7 +235,7 @@ public partial class DiagnosticsPackageDialog : Window, IDisposable
     await state.Scanner.MoveTable(TableMoveType.ToLeft, 0).ConfigureAwait(true);
     CtxResult result = await transferHandler.ScanRaw().ConfigureAwait(true);
 
-    Log.WriteLine(Log.Level.Info, $"result: {result}, time: {swScan.Elapsed.TotalSeconds} s");
+    Log.WriteLine(Log.Level.Information, $"result: {result}, time: {swScan.Elapsed.TotalSeconds} s");
 
     // Errors are only reported when the user did not cancel, because a cancelled scan is expected
     // to end in an error result. Cancelled runs count as success here and are handled by the
@@ -260,7 +260,7 @@ public partial class DiagnosticsPackageDialog : Window, IDisposable
     // The filename field is set before export so the Done text can show it. It is left unchanged
     // if the export fails.
     bool zipSuccess = await ServicePackageHelper.ExportRawScan(Path.Combine(ServicePackageHelper.GetDefaultDirectory(), filename), state.Settings.RD.Enabled).ConfigureAwait(true);
-    Log.WriteLine(Log.Level.Info, $"result: {zipSuccess}, time: {swZip.Elapsed.TotalSeconds} s");
+    Log.WriteLine(Log.Level.Information, $"result: {zipSuccess}, time: {swZip.Elapsed.TotalSeconds} s");
 
     return zipSuccess;
   }
