@@ -11,11 +11,11 @@ namespace SupportPackage
         {
             // The log is recreated on every run, so it holds only the last run.
             string logfile = System.IO.Path.GetTempPath() + "SupportPackage.log";
-            System.IO.TextWriter txt = System.IO.File.CreateText(logfile);
-            ConsoleOutput.Setup(txt);
+            System.IO.TextWriter log = System.IO.File.CreateText(logfile);
+            ConsoleOutput.Setup(log);
             
             // Arguments are logged before parsing so a bad command line still leaves a record.
-            CommandLineArgumentsHelper.WriteArguments(args, txt);
+            CommandLineArgumentsHelper.WriteArguments(args, log);
             CommandLineArguments cmdArguments = CommandLineArgumentsHelper.ParseArguments(args);
 
             // An output file is set only when at least two arguments were given, so this also
@@ -24,33 +24,33 @@ namespace SupportPackage
             {
                 // ConsoleOutput.Error already writes this line to the log, so it appears twice.
                 ConsoleOutput.Error("Invalid number of arguments.");
-                txt.WriteLine("Invalid number of arguments.");
-                txt.Close();
+                log.WriteLine("Invalid number of arguments.");
+                log.Close();
                 return;
             }
 
             if (!File.Exists(cmdArguments.SetupFile))
             {
                 ConsoleOutput.Error("Setup file doesn't exist.");
-                txt.WriteLine("Setup file doesn't exist.");
-                txt.Close();
+                log.WriteLine("Setup file doesn't exist.");
+                log.Close();
                 return;
             }
             if(cmdArguments.OutputFile != null)
-				txt.WriteLine("Output to " + cmdArguments.OutputFile);
+				log.WriteLine("Output to " + cmdArguments.OutputFile);
 			else
-				txt.WriteLine("No output file!!");
+				log.WriteLine("No output file!!");
 			// Exit code -1 signals failure to a calling script; 0 signals success.
 			if(!MakePackage.Run(cmdArguments)) 
             {
-                txt.WriteLine("MakePackage error");
+                log.WriteLine("MakePackage error");
                 Environment.ExitCode = -1;
             }
             else
             {
                 Environment.ExitCode = 0;
             }
-            txt.Close();
+            log.Close();
         }
     }
 }

@@ -28,7 +28,6 @@ namespace SupportPackage.ExtensionMethods
         public static void AddFile(this ZipEntries zip, string sourcePath, string zipPath)
         {
             var stream = new FileStream(sourcePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
-            var info = new FileInfo(sourcePath);
             if (zip.Dictionary.TryGetValue(zipPath, out var replaced))
                 replaced.Stream.Dispose();
             zip.Dictionary[zipPath] = new SharpSevenZip.StreamWithAttributes(stream, 
