@@ -143,12 +143,12 @@ namespace TELSALIA.Logic.TaskWrapper
             // Both buffers are sized to length characters, which is also passed as the limit to
             // the native call. If the call throws, both texts come back empty instead of an
             // exception.
-            var strBuilder1 = new StringBuilder(length);
-            var strBuilder2 = new StringBuilder(length);
+            var english = new StringBuilder(length);
+            var localized = new StringBuilder(length);
 
             try
             {
-                NativeMethods.GetErrorText(ctxResult, strBuilder1, strBuilder2, length);
+                NativeMethods.GetErrorText(ctxResult, english, localized, length);
             }
             catch (Exception ex)
             {
@@ -157,8 +157,8 @@ namespace TELSALIA.Logic.TaskWrapper
 
             return new ErrorTextsResult
             {
-                English = strBuilder1.ToString(),
-                Localized = strBuilder2.ToString(),
+                English = english.ToString(),
+                Localized = localized.ToString(),
             };
         }
 
