@@ -1011,9 +1011,9 @@ namespace TELSALIA.Logic.TaskWrapper
                     // The value is boxed into object because the native setter takes a ref object
                     // for every property type. The boxed type must match what the engine expects
                     // for that property.
-                    object caster = val;
+                    object boxedValue = val;
 
-                    return new CtxResult(NativeMethods.SetPropertyValue(name, ref caster));
+                    return new CtxResult(NativeMethods.SetPropertyValue(name, ref boxedValue));
                 }
                 catch (Exception ex)
                 {
