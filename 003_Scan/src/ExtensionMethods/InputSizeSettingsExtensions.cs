@@ -29,18 +29,18 @@ namespace Scan.ExtensionMethods
 
                 if (!settings.AutoWidth)
                 {
-                    float myWidthString = options.width * factor;
-                    options.width += (int)Math.Round(myWidthString);
-                    options.xOffset -= (int)Math.Round(myWidthString / 2);
+                    float extraWidth = options.width * factor;
+                    options.width += (int)Math.Round(extraWidth);
+                    options.xOffset -= (int)Math.Round(extraWidth / 2);
 
                 }
 
                 if (!settings.AutoLength)
                 {
-                    float myLengthString = options.length * factor;
-                    options.length += (int)Math.Round(myLengthString);
+                    float extraLength = options.length * factor;
+                    options.length += (int)Math.Round(extraLength);
                     // yOffset is only adjusted here and otherwise keeps the value it had on entry.
-                    options.yOffset -= (int)Math.Round(myLengthString / 2);
+                    options.yOffset -= (int)Math.Round(extraLength / 2);
 
                 }
             }
