@@ -16,7 +16,6 @@ using TELSALIA.Logic.TaskWrapper.File;
 using TELSALIA.Logic.TaskWrapper.Filter;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
-using DataTransferOptions = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions;
 
 namespace Scan;
 
@@ -70,7 +69,7 @@ public class TransferHandler
         }
     }
 
-    private async Task<CtxResult> Transfer(DataTransferOptions options)
+    private async Task<CtxResult> Transfer(TransferOptions options)
     {
         Log.WriteLine(Log.Level.Debug, SerializationHelper.Serialize(options, false));
         // Every new transfer clears a stop request left from an earlier job.
@@ -297,7 +296,7 @@ public class TransferHandler
         return await Transfer(options).ConfigureAwait(true);
     }
 
-    private async Task<CtxResult> Export(DataTransferOptions options)
+    private async Task<CtxResult> Export(TransferOptions options)
     {
         PipHelper.SendScanData(state.Settings, options.sourceOptions.source, options.targetOptions.target);
         return await Transfer(options).ConfigureAwait(true);
@@ -490,9 +489,9 @@ public class TransferHandler
         state.Settings.Current = state.Settings.Preset.Clone();
     }
 
-    private static DataTransferOptions GetDefaultTransferOptions()
+    private static TransferOptions GetDefaultTransferOptions()
     {
-        var options = DataTransferOptions.Default;
+        var options = TransferOptions.Default;
         // The memory cache files sit at fixed names in the temp folder, so each transfer reuses
         // the same files.
         options.memoryWriterOptions.cachePath = Path.Combine(PathHelper.TempPath(), "GS.Memory.dat");
@@ -500,7 +499,7 @@ public class TransferHandler
         return options;
     }
 
-    private Tuple<DataTransferOptions, CtxResult> GetTransferOptionsScan(bool twoSteps)
+    private Tuple<TransferOptions, CtxResult> GetTransferOptionsScan(bool twoSteps)
     {
         var settings = state.Settings.Current.Task.Clone();
 
@@ -548,13 +547,13 @@ public class TransferHandler
         return Tuple.Create(options, result);
     }
 
-    private void FillScannerOptions(ref DataTransferOptions options, TaskSettings used)
+    private void FillScannerOptions(ref TransferOptions options, TaskSettings used)
     {
         used.FillSuperScannerSourceOptions(ref options.sourceOptions.superScannerOptions);
         used.FillScannerSourceOptions(state.Settings.System, state.Settings.Alpha, scanInfo.MaxWidth, ref options.sourceOptions.scannerOptions);
     }
 
-    private DataTransferOptions GetTransferOptionsOpen()
+    private TransferOptions GetTransferOptionsOpen()
     {
         var options = GetDefaultTransferOptions();
 
@@ -570,7 +569,7 @@ public class TransferHandler
         return options;
     }
 
-    private async Task<Tuple<DataTransferOptions, CtxResult>> GetTransferOptionsExport(TransferTargetType target, bool firstExport)
+    private async Task<Tuple<TransferOptions, CtxResult>> GetTransferOptionsExport(TransferTargetType target, bool firstExport)
     {
         var currentHistorySettings = state.Settings.Current.Clone();
         var exportedHistorySettings = state.Settings.ExportedCurrent;
