@@ -547,10 +547,10 @@ public class TransferHandler
         return Tuple.Create(options, result);
     }
 
-    private void FillScannerOptions(ref TransferOptions options, TaskSettings used)
+    private void FillScannerOptions(ref TransferOptions options, TaskSettings taskSettings)
     {
-        used.FillSuperScannerSourceOptions(ref options.sourceOptions.superScannerOptions);
-        used.FillScannerSourceOptions(state.Settings.System, state.Settings.Alpha, scanInfo.MaxWidth, ref options.sourceOptions.scannerOptions);
+        taskSettings.FillSuperScannerSourceOptions(ref options.sourceOptions.superScannerOptions);
+        taskSettings.FillScannerSourceOptions(state.Settings.System, state.Settings.Alpha, scanInfo.MaxWidth, ref options.sourceOptions.scannerOptions);
     }
 
     private TransferOptions GetTransferOptionsOpen()
