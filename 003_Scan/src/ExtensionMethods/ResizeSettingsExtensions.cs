@@ -35,8 +35,8 @@ public static class ResizeSettingsExtensions
 
     private static void Fill(ResizeSettings settings, float inputWidth, float inputLength, ref FilterScaleOptions options)
     {
-        options.width = settings.AutoWidth || inputWidth <= 0 ? 0 : (float)settings.Width / inputWidth;
-        options.length = settings.AutoLength || inputLength <= 0 ? 0 : (float)settings.Length / inputLength;
+        options.width = settings.AutoWidth || inputWidth <= 0 ? 0 : settings.Width / inputWidth;
+        options.length = settings.AutoLength || inputLength <= 0 ? 0 : settings.Length / inputLength;
         options.enabled = options.width > 0 || options.length > 0;
     }
 }
