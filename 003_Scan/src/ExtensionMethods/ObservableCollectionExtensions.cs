@@ -56,11 +56,8 @@ namespace Scan.ExtensionMethods
                     if (item1 == null || item2 == null)
                         return false;
 
-                    var text1 = item1.Text;
-                    var text2 = item2.Text;
-
                     // A null Text on a non-null entry in the collection throws here.
-                    if (!text1.Equals(text2, StringComparison.Ordinal))
+                    if (!item1.Text.Equals(item2.Text, StringComparison.Ordinal))
                         return false;
                 }
             }
@@ -82,10 +79,7 @@ namespace Scan.ExtensionMethods
                     if (item1 == null || item2 == null)
                         return false;
 
-                    var text1 = item1.Text;
-                    var text2 = item2.Text;
-
-                    if (!text1.Equals(text2, StringComparison.Ordinal))
+                    if (!item1.Text.Equals(item2.Text, StringComparison.Ordinal))
                         return false;
                 }
             }

@@ -26,14 +26,13 @@ public class DataInfo
     public void SetCrop()
     {
         var size = GetDataSize();
-        var rect = new RectangleF
+        settings.Current.Viewer.Crop = new RectangleF
         {
             X = 0,
             Y = 0,
             Width = size.Width,
             Height = size.Height
         };
-        settings.Current.Viewer.Crop = rect;
     }
 
     /// <summary>
