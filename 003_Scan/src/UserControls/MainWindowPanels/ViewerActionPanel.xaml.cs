@@ -55,8 +55,8 @@ public partial class ViewerActionPanel : UserControl, IUpdatingPanel
     public void ZoomChanged(float zoom)
     {
         // Zoom is a factor; 1.25 shows as "125%", and 0.333 rounds to "33%".
-        var percentText = (int)Math.Round(zoom * 100);
-        PercentageTextBlock.Text = $"{percentText}%";
+        var percent = (int)Math.Round(zoom * 100);
+        PercentageTextBlock.Text = $"{percent}%";
     }
 
     private void CropExtendButton_Click(object sender, RoutedEventArgs e) => State?.Events.SendCropExtendRequested(this);
