@@ -32,11 +32,11 @@ namespace Scan.UserControls.SettingPanels
             if (State == null)
                 return;
 
-            var presetAdvanced = State.Settings.Preset.Task.IlluminationEffect;
-            var currentAdvanced = State.Settings.Current.Task.IlluminationEffect;
-            bool isChanged = currentAdvanced.Effect3D != presetAdvanced.Effect3D;
+            var presetEffect = State.Settings.Preset.Task.IlluminationEffect;
+            var currentEffect = State.Settings.Current.Task.IlluminationEffect;
+            bool isChanged = currentEffect.Effect3D != presetEffect.Effect3D;
 
-            EffectLabel.Content = $"{currentAdvanced.Effect3D}";
+            EffectLabel.Content = $"{currentEffect.Effect3D}";
             EffectLabel.IsSettingChanged = isChanged;
             EffectResetButton.IsEnabled = isChanged;
 
@@ -46,7 +46,7 @@ namespace Scan.UserControls.SettingPanels
             EffectSlider.LargeChange = 1;
             // Assigning the slider raises ValueChanged; that handler writes back only when the
             // value differs, so this refresh does not send a second update for an unchanged value.
-            EffectValueAsInt = currentAdvanced.Effect3D;
+            EffectValueAsInt = currentEffect.Effect3D;
         }
 
         #endregion
