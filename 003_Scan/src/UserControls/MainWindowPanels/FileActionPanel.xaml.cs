@@ -93,15 +93,15 @@ public partial class FileActionPanel : UserControl, IUpdatingPanel
 
         // Resolution is the divisor; a zero value would give an infinite or NaN size.
         var res = State.Settings.ExportedCurrent.Task.Scan.Resolution;
-        var unt = State.Settings.System.Units;
+        var units = State.Settings.System.Units;
         // Pixels are scaled by 1200 over the scan resolution before unit conversion, e.g. 2400 px
         // at 600 gives 4800 for UnitsHelper.
-        var wth = 1200f * State.Settings.Temporary.CurrentFile.Width / res;
-        var hgt = 1200f * State.Settings.Temporary.CurrentFile.Height / res;
-        var w   = UnitsHelper.ToUnits(wth, unt);
-        var h   = UnitsHelper.ToUnits(hgt, unt);
+        var width = 1200f * State.Settings.Temporary.CurrentFile.Width / res;
+        var height = 1200f * State.Settings.Temporary.CurrentFile.Height / res;
+        var w   = UnitsHelper.ToUnits(width, units);
+        var h   = UnitsHelper.ToUnits(height, units);
 
-        return unt.FormatSize2D(w, h);
+        return units.FormatSize2D(w, h);
     }
 
     private string GetFileSizeText()
