@@ -192,11 +192,9 @@ public partial class DiagnosticsPackageDialog : Window, IDisposable
     // Removes any raw scan left from an earlier run so the zip only holds this scan.
     Cleanup();
 
-    bool diagnose = await Scan().ConfigureAwait(true);
-
     // A cancelled scan still returns true from Scan, so cancel is checked on its own. When
     // cancelled, neither the table move nor the zip runs.
-    createSuccess = diagnose;
+    createSuccess = await Scan().ConfigureAwait(true);
     if(!cancel)
     {
       // Starts moving the table to neutral without awaiting it, so the move runs alongside the
@@ -205,8 +203,7 @@ public partial class DiagnosticsPackageDialog : Window, IDisposable
 
       if(createSuccess)
       {
-        bool zip = await Zip().ConfigureAwait(true);
-        createSuccess = zip;
+        createSuccess = await Zip().ConfigureAwait(true);
       }
 
       // Deletes the raw scan once it is zipped or has failed, and before the table move is
