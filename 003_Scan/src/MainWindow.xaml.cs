@@ -146,7 +146,7 @@ public partial class MainWindow : IDisposable
 	}
 
 	/// <summary>
-	/// Subscrive to the events posted by usercontrols. 
+	/// Subscribe to the events posted by usercontrols. 
 	/// </summary>
 	private void SubscribeToEvents()
 	{

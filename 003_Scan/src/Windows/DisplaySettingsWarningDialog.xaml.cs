@@ -13,7 +13,7 @@ public partial class DisplaySettingsWarningDialog : Window
   private DisplaySettingsWarningDialog()
   {
     InitializeComponent();
-    InitalizeWarningLabel();
+    InitializeWarningLabel();
   }
 
   private static bool Show(Window owner)
@@ -64,7 +64,7 @@ public partial class DisplaySettingsWarningDialog : Window
     Owner.Center(this);
   }
 
-  private void InitalizeWarningLabel()
+  private void InitializeWarningLabel()
   {
     WarningLabel.Content = string.Format(TELSALIA.Logic.OS.Culture.UICulture,
                                          CompositeFormatResources.DisplaySettingsWarningDialog_WarningText,
